@@ -1,0 +1,30 @@
+using System.Configuration;
+using CaltaVan.Extensibility.ComponentModel.Contracts;
+
+namespace CaltaVan.Extensibility.ComponentModel.Configuration {
+  /// <summary>
+  /// A lease entry keyed by component name. The factory is optional.
+  /// </summary>
+  public sealed class ComponentModelLeaseElement : ConfigurationElement {
+
+    [ConfigurationProperty("component", IsRequired = true, IsKey = true)]
+    public string Component {
+      get { return (string)this["component"]; }
+    }
+
+    [ConfigurationProperty("factory", IsRequired = false)]
+    public string Factory {
+      get { return (string)this["factory"]; }
+    }
+
+    /// <summary>
+    /// When no scope is given, Global is assumed.
+    /// </summary>
+    [ConfigurationProperty("scope", DefaultValue = ComponentLocatorScope.Global, IsRequired = false)]
+    public ComponentLocatorScope Scope {
+      get { return (ComponentLocatorScope)this["scope"]; }
+    }
+
+  }
+
+}

@@ -1,0 +1,11 @@
+using System.Configuration;
+
+namespace CaltaVan.Extensibility.ComponentModel.Configuration
+{
+    /// <summary>
+    /// Contains no settings.
+    /// </summary>
+    public class EventBrokerSection
+    {
+    }
+}

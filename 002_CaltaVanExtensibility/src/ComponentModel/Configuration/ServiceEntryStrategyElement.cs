@@ -1,0 +1,33 @@
+using System.Configuration;
+
+namespace CaltaVan.Extensibility.ComponentModel.Configuration
+{
+    /// <summary>
+    /// Declares its properties in code and returns them through the Properties override, so the
+    /// attribute on Strategy does not define this element.
+    /// </summary>
+    public class ServiceEntryStrategyElement : ConfigurationElement
+    {
+        static ConfigurationProperty _strategyProperty;
+
+        static ConfigurationPropertyCollection _properties;
+
+        static ServiceEntryStrategyElement()
+        {
+            _properties = new ConfigurationPropertyCollection();
+
+            // The property is declared with ConfigurationPropertyOptions.None, so the
+            // configuration system does not require "strategy".
+            _strategyProperty = new ConfigurationProperty("strategy", typeof(string), null, ConfigurationPropertyOptions.None);
+            _properties.Add(_strategyProperty);
+        }
+
+        protected override ConfigurationPropertyCollection Properties
+        {
+            get { return _properties; }
+        }
+
+        [ConfigurationProperty("strategy", IsRequired = true)]
+        public string Strategy { get { return (string)this[_strategyProperty]; } }
+    }
+}
