@@ -87,8 +87,9 @@ namespace CaltaVan.Extensibility.Web
 
         DependencyInjectorBehavior IDependencyInjectorStrategy.Behavior
         {
-            // Places this strategy among those that both inject and raise events.
-            get { return DependencyInjectorBehavior.InjectAndEventRaise; }
+            // Runs in the decorator chain with the other strategies that inject members and raise
+            // events.
+            get { return DependencyInjectorBehavior.Decorate; }
         }
 
         void IComponentConfigurationConsumer.SetConfiguration(IComponentConfiguration configuration)

@@ -1,4 +1,5 @@
 using CaltaVan.Extensibility.ComponentModel;
+using CaltaVan.Extensibility.ComponentModel.Contracts;
 using CaltaVan.Extensibility.Data.Contracts;
 
 namespace CaltaVan.Extensibility.Data {

@@ -1,9 +1,11 @@
 using System.Configuration;
+using CaltaVan.Extensibility.ComponentModel.Contracts;
 
 namespace CaltaVan.Extensibility.ComponentModel.Configuration
 {
     /// <summary>
     /// Configuration entry that assigns a lease to one component; the component name is the key.
+    /// The factory is optional.
     /// </summary>
     public class ComponentModelLeaseElement : ConfigurationElement
     {
@@ -12,5 +14,14 @@ namespace CaltaVan.Extensibility.ComponentModel.Configuration
 
         [ConfigurationProperty("lease", IsRequired = true)]
         public string Lease { get { return (string)this["lease"]; } }
+
+        [ConfigurationProperty("factory", IsRequired = false)]
+        public string Factory { get { return (string)this["factory"]; } }
+
+        /// <summary>
+        /// When no scope is given, Global is assumed.
+        /// </summary>
+        [ConfigurationProperty("scope", DefaultValue = ComponentLocatorScope.Global, IsRequired = false)]
+        public ComponentLocatorScope Scope { get { return (ComponentLocatorScope)this["scope"]; } }
     }
 }
