@@ -5,7 +5,8 @@ using System.Xml;
 namespace CaltaVan.Parser.Csv
 {
 	/// <summary>
-	/// Reads an XML file and tracks the root and row elements, keeping a DataTable for the columns.
+	/// Converts an XML file into a CSV file: each row element inside the root element is one record,
+	/// and each of its child elements one column.
 	/// </summary>
 	public class Xml2Csv
 	{
@@ -42,33 +43,46 @@ namespace CaltaVan.Parser.Csv
 			// two flags follow those tags.
 			bool insideRootNode = false;
 			bool insideNode = false;
+			DataRow row = null;
+			string colName = null;
 			while (nav.Read())
 				if (nav.NodeType == XmlNodeType.Element)
 				{
 					if (nav.LocalName.Equals(_rootNode))
 						insideRootNode = true;
 
-					if (nav.LocalName.Equals(_elementNode))
+					if (insideNode)
+					{
+						// Each child of a row element is a column, named by its local name in
+						// first-seen order.
+						colName = nav.LocalName;
+
+						bool foundColumn = false;
+						for (int i = 0; i < tble.Columns.Count; i++)
+							if (tble.Columns[i].ColumnName == colName)
+								foundColumn = true;
+						if (!foundColumn)
+							tble.Columns.Add(colName);
+					}
+					else if (nav.LocalName.Equals(_elementNode))
 						if (insideRootNode)
 						{
-							if (insideRootNode)
-							{
-								string colName = nav.LocalName;
-								string value = nav.Value;
-
-								bool foundColumn = false;
-								for (int i = 0; i < tble.Columns.Count; i++)
-									if (tble.Columns[i].ColumnName == colName)
-										foundColumn = true;
-							}
+							row = tble.NewRow();
+							tble.Rows.Add(row);
 							insideNode = true;
 						}
 				}
+				else if (nav.NodeType == XmlNodeType.Text && insideNode && colName != null)
+					row[colName] = nav.Value;
 				else if (nav.NodeType == XmlNodeType.EndElement)
 					if (nav.LocalName.Equals(_rootNode))
 						insideRootNode = false;
 					else if (nav.LocalName.Equals(_elementNode))
 						insideNode = false;
+					else colName = null;
+
+			nav.Close();
+			new DataTable2Csv(tble).WriteToFile(_csvFilePath);
 		}
 	}
 }
