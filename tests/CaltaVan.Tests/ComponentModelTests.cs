@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using CaltaVan.Extensibility.ComponentModel;
 using CaltaVan.Extensibility.ComponentModel.Configuration;
@@ -90,17 +89,10 @@ namespace CaltaVan.Tests
             Assert.Equal(2, subscriber.Calls());
         }
 
-        private sealed class Lines : TraceListener
-        {
-            public List<string> Written = new List<string>();
-            public override void Write(string message) { Written.Add(message); }
-            public override void WriteLine(string message) { Written.Add(message); }
-        }
-
         [Fact]
         public void WeaverTracesMarkedMethods()
         {
-            var lines = new Lines();
+            var lines = new TraceLines();
             Trace.Listeners.Add(lines);
             try
             {

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using CaltaVan.Extensibility.ComponentModel;
 using CaltaVan.Extensibility.ComponentModel.Contracts;
 using CaltaVan.Extensibility.Data;
@@ -10,6 +12,13 @@ using Xunit;
 
 namespace CaltaVan.Tests
 {
+    public sealed class TraceLines : TraceListener
+    {
+        public List<string> Written = new List<string>();
+        public override void Write(string message) { Written.Add(message); }
+        public override void WriteLine(string message) { Written.Add(message); }
+    }
+
     // Contracts and implementations that the tests' App.config registers.
     public interface IClock { int Ticks(); }
 
