@@ -16,11 +16,11 @@ namespace Microsoft.Practices.EnterpriseLibrary.PolicyInjection
 
     public class PolicyInjectorFactory
     {
-        private IConfigurationSource _configurationSource;
-
+        /// <summary>
+        /// The stand-in reads no policies from the source.
+        /// </summary>
         public PolicyInjectorFactory(IConfigurationSource configurationSource)
         {
-            _configurationSource = configurationSource;
         }
 
         public PolicyInjector Create()
