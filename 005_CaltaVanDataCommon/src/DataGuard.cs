@@ -33,7 +33,7 @@ namespace CaltaVan.Data.Common
             try
             {
                 TypeConverter converter = TypeDescriptor.GetConverter(type);
-                value = converter.ConvertTo(null, culture, value, type);
+                value = converter.ConvertFrom(null, culture, value);
                 return true;
             }
             catch
@@ -58,9 +58,10 @@ namespace CaltaVan.Data.Common
                 if (convertible != null)
                 {
                     value = Convert.ChangeType(value, type, culture);
+                    return true;
                 }
 
-                return true;
+                return type.IsInstanceOfType(value);
             }
             catch
             {

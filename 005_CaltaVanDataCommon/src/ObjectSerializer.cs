@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
 using System.IO;
@@ -34,11 +37,28 @@ namespace CaltaVan.Data.Common
         /// <summary>
         /// Deserializes an object from an Base 64 string.
         /// </summary>
+        /// <remarks>Any serializable type is read: a string a client can change takes the typed overloads.</remarks>
         /// <param name="value">Base 64 string representation of the object.</param>
         /// <returns>Deserialized object.</returns>
         public static object FromBase64String(string value)
         {
+            return FromBase64String(value, null);
+        }
+
+        /// <summary>
+        /// Deserializes an object of the given type from a Base 64 string.
+        /// </summary>
+        /// <remarks>Only the type and the types of its serialized fields are read, so a changed string can't have other types created.</remarks>
+        /// <param name="value">Base 64 string representation of the object.</param>
+        /// <param name="type">The type.</param>
+        /// <returns>Deserialized object.</returns>
+        public static object FromBase64String(string value, Type type)
+        {
             BinaryFormatter bf = new BinaryFormatter();
+            if (type != null)
+            {
+                bf.Binder = new ExpectedTypeBinder(type);
+            }
             using (MemoryStream ms = new MemoryStream(Convert.FromBase64String(value)))
             {
                 return bf.Deserialize(ms);
@@ -54,7 +74,7 @@ namespace CaltaVan.Data.Common
         /// <returns></returns>
         public static T FromBase64String<T>(string value)
         {
-            return (T)FromBase64String(value);
+            return (T)FromBase64String(value, typeof(T));
         }
 
         /// <summary>
@@ -123,6 +143,53 @@ namespace CaltaVan.Data.Common
 
         }
 
+
+        /// <summary>
+        /// Binds only the expected type and the types that its serialized fields, base types,
+        /// element types and generic arguments declare.
+        /// </summary>
+        private sealed class ExpectedTypeBinder : SerializationBinder
+        {
+            private readonly HashSet<Type> _types = new HashSet<Type>();
+
+            public ExpectedTypeBinder(Type type)
+            {
+                Add(type);
+            }
+
+            private void Add(Type type)
+            {
+                if (type == null || !_types.Add(type))
+                {
+                    return;
+                }
+
+                Add(type.BaseType);
+                Add(type.GetElementType());
+                foreach (Type argument in type.GetGenericArguments())
+                {
+                    Add(argument);
+                }
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (!field.IsNotSerialized)
+                    {
+                        Add(field.FieldType);
+                    }
+                }
+            }
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !_types.Contains(type))
+                {
+                    throw new SerializationException("Unexpected type: " + typeName);
+                }
+
+                return type;
+            }
+        }
 
 
 

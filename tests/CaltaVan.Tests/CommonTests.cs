@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Web;
 using CaltaVan.Data.Common;
 using CaltaVan.Web.Common;
@@ -36,6 +37,8 @@ namespace CaltaVan.Tests
             Assert.Equal(id, DataGuard.GetSafeValue<Guid>(id.ToString()));
             Assert.Equal(6, DataGuard.GetSafeValue<int?>("6"));
             Assert.Equal(2, DataGuard.GetSafeValue<int>("two", 2));
+            Assert.Equal(DayOfWeek.Monday, DataGuard.GetSafeValue<DayOfWeek>("Monday"));
+            Assert.Equal(Guid.Empty, DataGuard.GetSafeValue(new byte[16], Guid.Empty));
         }
 
         [Fact]
@@ -72,6 +75,7 @@ namespace CaltaVan.Tests
                 Assert.Equal("Ann", copy.Customer);
                 Assert.Equal(new[] { "tea" }, copy.Lines);
             }
+            Assert.Throws<SerializationException>(() => ObjectSerializer.FromBase64String<Order>(ObjectSerializer.ToBase64String(new Version(1, 2))));
         }
     }
 
