@@ -70,6 +70,11 @@ namespace CaltaVan.Tests
             Assert.Equal("people", set.DataSetName);
             Assert.Equal(new[] { "Name", "Age", "Town" }, new[] { table.Columns[0].ColumnName, table.Columns[1].ColumnName, table.Columns[2].ColumnName });
             Assert.Equal("Smith, Ann", table.Rows[0]["Name"]);
+
+            new Csv2Xml(Write("empty.csv", ""), xml, "people", "person").CreateXml();
+            set = new DataSet();
+            set.ReadXml(xml, XmlReadMode.ReadSchema);
+            Assert.Equal("people", set.DataSetName);
         }
 
         [Fact]

@@ -41,7 +41,11 @@ namespace CaltaVan.Parser.Csv
 				if (csvLine != null)
 					foreach (string col in csvLine)
 						tble.Columns.Add(col.Replace(" ", "_"));
-				else return null;
+				else
+				{
+					reader.Close();
+					return null;
+				}
 				// The heading row has been used for names, so reading moves on to the first data
 				// row.
 				csvLine = reader.GetCsvLine();
@@ -52,7 +56,11 @@ namespace CaltaVan.Parser.Csv
 				if (csvLine != null)
 					for (int i = 0; i < csvLine.Length; i++)
 						tble.Columns.Add(string.Format("col{0}", i.ToString()));
-				else return null;
+				else
+				{
+					reader.Close();
+					return null;
+				}
 			}
 			while (csvLine != null)
 			{

@@ -41,7 +41,8 @@ namespace CaltaVan.Parser.Csv
 				mapDoc = IOHelper.ReadXmlFile(_xmlFieldMapFilePath);
 			else mapDoc = null;
 
-			DataTable tble = LoadCsvFile();
+			// An empty CSV file gives a table with no columns and no rows.
+			DataTable tble = LoadCsvFile() ?? new DataTable();
 			// The table name becomes the element written for each row, and the DataSet name
 			// becomes the root element.
 			tble.TableName = _elementNode;
@@ -73,7 +74,7 @@ namespace CaltaVan.Parser.Csv
 								if (tble.Columns.Count <= columnNumber)
 									tble.Columns.Add(new DataColumn());
 
-								if (tble.Columns.Count >= columnNumber && !string.IsNullOrEmpty(name))
+								if (tble.Columns.Count > columnNumber && !string.IsNullOrEmpty(name))
 									tble.Columns[columnNumber].ColumnName = name;
 							}
 						}
@@ -98,7 +99,11 @@ namespace CaltaVan.Parser.Csv
 			if (csvLine != null)
 				foreach (string col in csvLine)
 					tble.Columns.Add(col.Replace(" ", "_"));
-			else return null;
+			else
+			{
+				reader.Close();
+				return null;
+			}
 
 			csvLine = reader.GetCsvLine();
 			while (csvLine != null)

@@ -29,7 +29,9 @@ namespace CaltaVan.Parser.IO
 		public static string ReadFile(string filePath)
 		{
 			StreamReader sr = new StreamReader(filePath);
-			return sr.ReadToEnd();
+			string content = sr.ReadToEnd();
+			sr.Close();
+			return content;
 		}
 
 		public static XmlDocument ReadXmlFile(string filePath)
@@ -40,6 +42,7 @@ namespace CaltaVan.Parser.IO
 			reader.XmlResolver = null;
 			XmlDocument xml = new XmlDocument();
 			xml.Load(reader);
+			reader.Close();
 			return xml;
 		}
 	}
