@@ -87,6 +87,12 @@ namespace CaltaVan.Tests
 
             ComponentLocator.Get<IEventBroker>().Raise(Events.Changed, this, EventArgs.Empty);
             Assert.Equal(2, subscriber.Calls());
+
+            var injector = ComponentLocator.Get<IDependencyInjector>();
+            var removed = injector.Create<Subscriber>();
+            injector.Dispose(removed, typeof(Subscriber));
+            ComponentLocator.Get<IEventBroker>().Raise(Events.Changed, this, EventArgs.Empty);
+            Assert.Equal(0, removed.Calls());
         }
 
         [Fact]
@@ -103,6 +109,7 @@ namespace CaltaVan.Tests
                 Trace.Listeners.Remove(lines);
             }
             Assert.Equal(new[] { "Begin Greeter.Greet (name = Ann)", "End Greeter.Greet" }, lines.Written);
+            Assert.Throws<TimeoutException>(() => ServiceLocator.Get<IClock>().Late());
         }
 
         [Fact]
@@ -139,6 +146,9 @@ namespace CaltaVan.Tests
             Assert.Equal(4, TypeGuard.Cast<int>(DBNull.Value, 4));
             int result;
             Assert.False(TypeGuard.TryCast<int>(null, out result));
+            Assert.Equal(DayOfWeek.Monday, TypeGuard.Cast<DayOfWeek>("Monday"));
+            Guid guid;
+            Assert.False(TypeGuard.TryCast(new byte[16], out guid));
         }
 
         [Fact]

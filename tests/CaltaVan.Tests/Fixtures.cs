@@ -20,12 +20,15 @@ namespace CaltaVan.Tests
     }
 
     // Contracts and implementations that the tests' App.config registers.
-    public interface IClock { int Ticks(); }
+    public interface IClock { int Ticks(); int Late(); }
 
     public class Clock : IClock
     {
         private int _ticks;
         public int Ticks() { return ++_ticks; }
+
+        [Cache(CacheScope.Global)]
+        public int Late() { throw new TimeoutException(); }
     }
 
     public interface IGreeter { string Greet(string name); }

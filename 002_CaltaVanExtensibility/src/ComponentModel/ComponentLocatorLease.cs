@@ -89,10 +89,6 @@ namespace CaltaVan.Extensibility.ComponentModel
                         if (Singleton == null)
                         {
                             var service = _locator.Create<TType>();
-                            // Singleton is published before configuration and locator are set.
-                            // Another thread that passes the unlocked check can receive a service
-                            // that is not yet wired.
-                            Singleton = service;
 
                             var configurationConsumer = service as IComponentConfigurationConsumer;
 
@@ -107,6 +103,10 @@ namespace CaltaVan.Extensibility.ComponentModel
                             {
                                 locatorConsumer.SetLocator(_locator);
                             }
+
+                            // Singleton is published only after configuration and locator are
+                            // set, so a thread that passes the unlocked check gets a wired service.
+                            Singleton = service;
                         }
                     }
                 }

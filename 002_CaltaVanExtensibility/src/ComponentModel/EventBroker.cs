@@ -75,6 +75,31 @@ namespace CaltaVan.Extensibility.ComponentModel
             }
         }
 
+        /// <summary>
+        /// Detaches the component's handlers from the publishers' events and the subscribers'
+        /// handlers from the component's events, then forgets both.
+        /// </summary>
+        void IEventBroker.Remove(object component)
+        {
+            foreach (var subscriber in _subscribers.Where(s => s.Component == component).ToArray())
+            {
+                _subscribers.Remove(subscriber);
+                foreach (var publisher in _publishers.Where(p => p.EventReference.Equals(subscriber.EventReference)))
+                {
+                    publisher.Unsubscribe(subscriber);
+                }
+            }
+
+            foreach (var publisher in _publishers.Where(p => p.Component == component).ToArray())
+            {
+                _publishers.Remove(publisher);
+                foreach (var subscriber in _subscribers.Where(s => publisher.EventReference.Equals(s.EventReference)))
+                {
+                    publisher.Unsubscribe(subscriber);
+                }
+            }
+        }
+
         private static object Key = new object();
 
         private sealed class EventSubscriber
@@ -110,6 +135,8 @@ namespace CaltaVan.Extensibility.ComponentModel
             }
 
             public object EventReference { get { return _eventReference; } set { _eventReference = value; } }
+
+            public object Component { get { return _component; } }
 
             /// <summary>
             /// The method's signature has to match the event's handler type, or CreateDelegate
@@ -148,6 +175,16 @@ namespace CaltaVan.Extensibility.ComponentModel
                 var del = subscriber.CreateDelegate(_evt.EventHandlerType);
                 _evt.AddEventHandler(_component, del);
             }
+
+            /// <summary>
+            /// Detaches a handler equal to the one Subscribe attached.
+            /// </summary>
+            public void Unsubscribe(EventSubscriber subscriber)
+            {
+                _evt.RemoveEventHandler(_component, subscriber.CreateDelegate(_evt.EventHandlerType));
+            }
+
+            public object Component { get { return _component; } }
 
             public object EventReference { get { return _eventReference; } set { _eventReference = value; } }
         }

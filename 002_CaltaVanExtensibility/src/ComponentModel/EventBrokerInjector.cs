@@ -1,6 +1,7 @@
 using System;
 using CaltaVan.Extensibility.ComponentModel.Contracts;
 using System.Reflection;
+using System.Web;
 
 namespace CaltaVan.Extensibility.ComponentModel
 {
@@ -46,11 +47,16 @@ namespace CaltaVan.Extensibility.ComponentModel
         }
 
         /// <summary>
-        /// Nothing is removed from the broker at teardown, so the broker keeps its references to
-        /// the component.
+        /// Outside a request the broker is shared by the process, so the component's subscriptions
+        /// and publications are removed from it at teardown. Inside a request the broker ends with
+        /// the request, and a page torn down at Unload still receives its own Unload event.
         /// </summary>
         object IDependencyInjectorStrategy.TearDown(object component, Type type)
         {
+            if (HttpContext.Current == null)
+            {
+                _locator.Get<IEventBroker>().Remove(component);
+            }
             return component;
         }
 

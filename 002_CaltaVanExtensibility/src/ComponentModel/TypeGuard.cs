@@ -127,7 +127,7 @@ namespace CaltaVan.Extensibility.ComponentModel
             try
             {
                 TypeConverter converter = TypeDescriptor.GetConverter(type);
-                value = converter.ConvertTo(null, culture, value, type);
+                value = converter.ConvertFrom(null, culture, value);
                 return true;
             }
             catch
@@ -140,14 +140,15 @@ namespace CaltaVan.Extensibility.ComponentModel
         {
             try
             {
-                // A value that is not IConvertible is left unchanged, yet this still reports
-                // success.
+                // A value that is not IConvertible is left unchanged, and succeeds only when it
+                // already is of the type.
                 IConvertible convertible = value as IConvertible;
                 if (convertible != null)
                 {
                     value = Convert.ChangeType(value, type, culture);
+                    return true;
                 }
-                return true;
+                return type.IsInstanceOfType(value);
             }
             catch
             {

@@ -59,9 +59,9 @@ namespace CaltaVan.Extensibility.Data
                         }
                         else
                         {
-                            // Cache.Add leaves an existing key unchanged, so a Set on a key that
-                            // is already present has no effect in global scope.
-                            HttpRuntime.Cache.Add(key, value, null, System.Web.Caching.Cache.NoAbsoluteExpiration, System.Web.Caching.Cache.NoSlidingExpiration, CacheItemPriority.NotRemovable, null);
+                            // Cache.Insert replaces an existing key, so a Set on a key that is
+                            // already present stores the new value.
+                            HttpRuntime.Cache.Insert(key, value, null, System.Web.Caching.Cache.NoAbsoluteExpiration, System.Web.Caching.Cache.NoSlidingExpiration, CacheItemPriority.NotRemovable, null);
                         }
                     }
                     else if (scope == CacheScope.Ephemeral)
@@ -82,7 +82,7 @@ namespace CaltaVan.Extensibility.Data
                         }
                         else
                         {
-                            HttpRuntime.Cache.Add(key, value, null, DateTime.Now.Add(expiry.Duration), System.Web.Caching.Cache.NoSlidingExpiration, CacheItemPriority.Normal, null);
+                            HttpRuntime.Cache.Insert(key, value, null, DateTime.Now.Add(expiry.Duration), System.Web.Caching.Cache.NoSlidingExpiration, CacheItemPriority.Normal, null);
                         }
                     }
                     else if (scope == CacheScope.Ephemeral)

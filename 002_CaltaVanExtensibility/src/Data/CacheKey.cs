@@ -73,9 +73,9 @@ namespace CaltaVan.Extensibility.Data
                 s.Append("[");
                 foreach (Object m in e)
                 {
-                    // The builder already holds "[" here, so this is true even for the first item
-                    // and the list opens with a comma, as in "[,'a','b']".
-                    if (s.Length > 0)
+                    // The builder already holds "[", so a comma goes only before the second and
+                    // later items, as in "['a','b']".
+                    if (s.Length > 1)
                     {
                         s.Append(",");
                     }
@@ -87,7 +87,7 @@ namespace CaltaVan.Extensibility.Data
                 return s.ToString();
             }
 
-            return String.Format("'{0}'", o.ToString().Replace("'", "\'"));
+            return String.Format("'{0}'", o.ToString().Replace("'", "\\'"));
         }
     }
 }

@@ -44,10 +44,10 @@ namespace CaltaVan.Extensibility.Data {
         return cache.Get<object>(scope, key, () => previous(concern), (cacheAttribute.Expiry > 0 &&
           cacheAttribute.Scope == CacheScope.Global) ? CacheExpiry.Seconds(cacheAttribute.Expiry) : null);
       }
-      catch (Exception ex) {
-        // Every failure, including one from the wrapped method, surfaces as a plain Exception
-        // carrying only the text.
-        throw new Exception("Error in Cache Advisor: " + ex);
+      catch (Exception) {
+        // Every failure, including one from the wrapped method, is thrown on unchanged, so the
+        // proxy hands the caller the method's own exception.
+        throw;
       }
     }
 

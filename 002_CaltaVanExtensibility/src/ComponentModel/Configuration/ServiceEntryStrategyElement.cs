@@ -16,9 +16,8 @@ namespace CaltaVan.Extensibility.ComponentModel.Configuration
         {
             _properties = new ConfigurationPropertyCollection();
 
-            // The property is declared with ConfigurationPropertyOptions.None, so the
-            // configuration system does not require "strategy".
-            _strategyProperty = new ConfigurationProperty("strategy", typeof(string), null, ConfigurationPropertyOptions.None);
+            // "strategy" is required and is the key that remove entries name.
+            _strategyProperty = new ConfigurationProperty("strategy", typeof(string), null, ConfigurationPropertyOptions.IsRequired | ConfigurationPropertyOptions.IsKey);
             _properties.Add(_strategyProperty);
         }
 

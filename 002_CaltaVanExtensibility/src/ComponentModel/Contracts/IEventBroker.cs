@@ -31,5 +31,11 @@ namespace CaltaVan.Extensibility.ComponentModel.Contracts
         /// <param name="sender">Specifies the component that raises the event.</param>
         /// <param name="args">Specifies the event arguments.</param>
         void Raise(object eventReference, object sender, EventArgs args);
+
+        /// <summary>
+        /// Removes a component's subscriptions and publications.
+        /// </summary>
+        /// <param name="component">Specifies the component that is torn down.</param>
+        void Remove(object component);
     }
 }
