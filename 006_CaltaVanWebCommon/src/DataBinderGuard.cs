@@ -62,8 +62,9 @@ namespace CaltaVan.Web.Common
 					if (conv != null)
 					{
 						// Invariant culture keeps parsing of numbers and dates independent of the
-						// request thread's culture, e.g. "1.5" stays 1.5.
-						return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
+						// request thread's culture, e.g. "1.5" stays 1.5. A nullable T takes its
+						// underlying type, whose boxed value casts to T.
+						return (T)Convert.ChangeType(value, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T), CultureInfo.InvariantCulture);
 					}
 					// Last resort is a plain cast, which works for reference types assignable to
 					// T.

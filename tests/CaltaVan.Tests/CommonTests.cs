@@ -87,6 +87,7 @@ namespace CaltaVan.Tests
             Assert.Equal("5", DataBinderGuard.Eval<string>(new Row { Value = 5 }, "Value"));
             Assert.Equal(5L, DataBinderGuard.Eval<long>(new Row { Value = 5 }, "Value"));
             Assert.Equal(8, DataBinderGuard.Eval<int>(new Row { Value = 8 }, "Value"));
+            Assert.Equal(9, DataBinderGuard.Eval<int?>(new Row { Value = 9 }, "Value"));
             Assert.Equal(-1, DataBinderGuard.Eval(new Row { Value = DBNull.Value }, "Value", -1));
             Assert.Null(DataBinderGuard.Eval<string>(new Row(), "Value"));
             Assert.Equal(-1, DataBinderGuard.Eval(new Row { Value = "abc" }, "Value", -1));
