@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Configuration;
 
@@ -24,7 +25,7 @@ namespace CaltaVan.Soa
                 throw new Exception("Could not find section 'caltaVan/serviceLocator'.");
             }
 
-            var serviceEntries = new Dictionary<Type, IServiceEntry>();
+            IDictionary<Type, IServiceEntry> serviceEntries = new ConcurrentDictionary<Type, IServiceEntry>();
 
             // create service entries from configuration
 
@@ -145,7 +146,7 @@ namespace CaltaVan.Soa
 
         /// <summary>
         /// Declared after the methods but initialized before any static member is used; the
-        /// dictionary is not synchronized, so runtime additions racing with lookups are unguarded.
+        /// dictionary is concurrent, so runtime additions may race with lookups.
         /// </summary>
         private static IDictionary<Type, IServiceEntry> ServiceEntries = CreateServiceEntries();
 

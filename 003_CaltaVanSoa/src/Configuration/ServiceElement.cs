@@ -11,13 +11,11 @@ namespace CaltaVan.Soa.Configuration
         static ServiceElement()
         {
             _properties = new ConfigurationPropertyCollection();
-            // Here "implementation" is the required key, while the attribute below marks
-            // "contract" as the key; the collection itself keys on Contract.
-            _implementationProperty = new ConfigurationProperty("implementation", typeof(string), null, ConfigurationPropertyOptions.IsRequired | ConfigurationPropertyOptions.IsKey);
+            // As the attributes below say, "implementation" is required and "contract" is the
+            // required key, which the collection keys on too.
+            _implementationProperty = new ConfigurationProperty("implementation", typeof(string), null, ConfigurationPropertyOptions.IsRequired);
             _properties.Add(_implementationProperty);
-            // With no options the contract may be absent and read back as null, which Type.GetType
-            // then rejects.
-            _contractProperty = new ConfigurationProperty("contract", typeof(string), null, ConfigurationPropertyOptions.None);
+            _contractProperty = new ConfigurationProperty("contract", typeof(string), null, ConfigurationPropertyOptions.IsRequired | ConfigurationPropertyOptions.IsKey);
             _properties.Add(_contractProperty);
         }
 

@@ -10,9 +10,8 @@ namespace CaltaVan.Soa.Configuration
         static ServiceEntryStrategyElement()
         {
             _properties = new ConfigurationPropertyCollection();
-            // With no options the attribute is optional at load time, and a missing value reaches
-            // Type.GetType as null.
-            _strategyProperty = new ConfigurationProperty("strategy", typeof(string), null, ConfigurationPropertyOptions.None);
+            // The attribute is required at load time and is the key that remove entries name.
+            _strategyProperty = new ConfigurationProperty("strategy", typeof(string), null, ConfigurationPropertyOptions.IsRequired | ConfigurationPropertyOptions.IsKey);
             _properties.Add(_strategyProperty);
         }
 
