@@ -36,8 +36,8 @@ namespace CaltaVan.Extensibility.ComponentModel {
 
 
     TType IServiceLocator.Get<TType>() {
-      IServiceEntry contractType = ((IServiceLocator)this).GetEntry<TType>();
-      return (TType)contractType.GetImplementation();
+      IServiceEntry entry = ((IServiceLocator)this).GetEntry<TType>();
+      return (TType)entry.GetImplementation();
     }
 
     bool IServiceLocator.Has<TType>() {

@@ -146,7 +146,7 @@ namespace CaltaVan.Extensibility.ComponentModel
 
         private interface IWebServiceClient
         {
-            object Invoke(MethodInfo methodName, object[] parameters);
+            object Invoke(MethodInfo methodInfo, object[] parameters);
         }
 
         private sealed class WebServiceClient<TChannel> : ClientBase<TChannel>, IWebServiceClient where TChannel : class

@@ -24,8 +24,7 @@ namespace CaltaVan.Extensibility.Data
             // parameter types, so they get different keys.
             key.AppendFormat("{2} {0}.{1}", methodInfo.DeclaringType, methodInfo.Name, methodInfo.ReturnType);
             key.Append("(");
-            var arguments = concern.Arguments();
-            var values = arguments.ToArray();
+            var values = concern.Arguments().ToArray();
             for (int i = 0; i < values.Count(); i++)
             {
                 if (i > 0)
@@ -51,7 +50,6 @@ namespace CaltaVan.Extensibility.Data
                 return "null";
             }
 
-            var type = o.GetType();
             var att = (CacheKeyAttribute)Attribute.GetCustomAttribute(o.GetType(), typeof(CacheKeyAttribute));
             if (!ReferenceEquals(att, null))
             {

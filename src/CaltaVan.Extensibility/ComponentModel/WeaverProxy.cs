@@ -67,8 +67,6 @@ namespace CaltaVan.Extensibility.ComponentModel {
     }
 
     private static Concern CreateConcern(Type componentType, IMessage message) {
-      IMethodCallMessage methodCallMessage = message as IMethodCallMessage;
-      MethodInfo contractMethodInfo = (MethodInfo)methodCallMessage.MethodBase;
       return new WeaverConcern(componentType, message);
     }
 
