@@ -114,8 +114,7 @@ namespace CaltaVan.Soa
 
         private static IServiceEntry GetServiceEntry<TContract>()
         {
-            object o = GetServiceEntry(typeof(TContract));
-            return (IServiceEntry)o;
+            return GetServiceEntry(typeof(TContract));
         }
 
         private static IServiceEntry GetServiceEntry(Type contractType)
