@@ -54,12 +54,12 @@ namespace CaltaVan.Extensibility.Web
         /// </summary>
         public static bool TryCast<TType>(string name, out TType result)
         {
-            object outer;
-            var value = TryCast(typeof(TType), name, out outer);
+            object value;
+            var converted = TryCast(typeof(TType), name, out value);
 
-            if(value)
+            if(converted)
             {
-                result = (TType)outer;
+                result = (TType)value;
                 return true;
             }
 
