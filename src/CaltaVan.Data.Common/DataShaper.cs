@@ -43,16 +43,16 @@ namespace CaltaVan.Data.Common
 
         private static bool AreRowValuesEqual(object[] lastValues, DataRow currentRow, string[] fieldNames)
         {
-            bool refBool = true;
+            bool areEqual = true;
             for (int i = 0; i <= fieldNames.Length - 1; i++)
             {
                 if (lastValues[i] == null || !(lastValues[i].Equals(currentRow[fieldNames[i]])))
                 {
-                    refBool = false;
+                    areEqual = false;
                     break;
                 }
             }
-            return refBool;
+            return areEqual;
         }
 
         private static DataRow CloneRow(DataRow sourceRow, DataRow newRow, string[] fieldNames)
