@@ -29,8 +29,8 @@ namespace CaltaVan.Web.Common
 		{
 			// HttpContext.Current is null outside a request, so calling this off a request thread
 			// throws here.
-			HttpRequest requestContext = HttpContext.Current.Request;
-			var requestSegment = requestContext.QueryString[name];
+			HttpRequest request = HttpContext.Current.Request;
+			var requestSegment = request.QueryString[name];
 
 			// A parameter present with an empty value counts as absent.
 			if (string.IsNullOrEmpty(requestSegment))
@@ -63,8 +63,8 @@ namespace CaltaVan.Web.Common
 		/// <returns> returns data from built in <see cref="System.ComponentModel.TypeConverter" />. </returns>
 		public static T GetSafeValue<T>(string name)
 		{
-			HttpRequest requestContext = HttpContext.Current.Request;
-			var requestSegment = requestContext.QueryString[name];
+			HttpRequest request = HttpContext.Current.Request;
+			var requestSegment = request.QueryString[name];
 
 			if (string.IsNullOrEmpty(requestSegment))
 			{
